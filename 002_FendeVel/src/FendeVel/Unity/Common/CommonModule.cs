@@ -1,8 +1,12 @@
 using FendeVel.Framework.Views.Help;
+using FendeVel.Unity.Common.Commands;
 using FendeVel.Unity.Common.Miscellaneous;
 using FendeVel.Unity.Common.Miscellaneous.ApplicationClosingVoter;
 using FendeVel.Unity.Common.Services;
 using FendeVel.Unity.Common.Services.Job;
+using FendeVel.Unity.Common.Views.AboutDialog;
+using FendeVel.Unity.Common.Views.Message;
+using FendeVel.Unity.Common.Views.ViewValue;
 using FendeVel.Unity.Common.Visuals;
 using Microsoft.Practices.Composite.Modularity;
 using Microsoft.Practices.Unity;
@@ -39,9 +43,15 @@ namespace FendeVel.Unity.Common
             container.RegisterType<IVisualsManager, VisualsManager>();
             container.RegisterInstance<IVisualsManager>(container.Resolve<IVisualsManager>());
 
+            container.RegisterType<ICommands, FendeVel.Unity.Common.Commands.Commands>();
+            container.RegisterInstance<ICommands>(container.Resolve<ICommands>());
+
             container.RegisterType<IFoldersService, FoldersService>();
             container.RegisterType<IDebugData, DebugData>();
             container.RegisterType<IHelpPresenter, HelpPresenter>();
+            container.RegisterType<IMessagePresenter, MessagePresenter>();
+            container.RegisterType<IViewValueDialogPresenter, ViewValueDialogPresenter>();
+            container.RegisterType<IAboutDialogPresenter, AboutDialogPresenter>();
         }
     }
 }

@@ -1,6 +1,5 @@
 using System.Collections.Specialized;
 using System.IO;
-using FendeVel.Unity.Common;
 using FendeVel.Unity.Common.Events;
 using FendeVel.Unity.Common.Miscellaneous.ApplicationClosingVoter;
 using FendeVel.Unity.Common.Objects;
@@ -9,21 +8,16 @@ using FendeVel.Unity.Common.Services;
 using FendeVel.Unity.Common.Services.Job;
 using FendeVel.Unity.Common.Visuals;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Unity;
 using Xunit;
 
 namespace FendeVel.Tests
 {
-    public class CommonModuleTests
+    /// <summary>
+    /// The Common services themselves: CommonModule also registers WPF views, which Mono can't load.
+    /// </summary>
+    public class CommonServicesTests
     {
-        private readonly IUnityContainer container = new UnityContainer();
         private readonly string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-
-        public CommonModuleTests()
-        {
-            container.RegisterInstance<IEventAggregator>(new EventAggregator());
-            new CommonModule(container).Initialize();
-        }
 
         [Fact]
         public void OnlyExistingFilesInsideLoadedRepositoriesResolve()
@@ -34,11 +28,12 @@ namespace FendeVel.Tests
             File.WriteAllText(inside, "");
             File.WriteAllText(outside, "");
             Settings.Default.Repositories = new StringCollection { repository, Path.Combine(folder, "gone") };
-            container.Resolve<IRepositoryService>().LoadRepositories();
+            IRepositoryService repositories = new RepositoryService();
+            repositories.LoadRepositories();
 
-            IFoldersService folders = container.Resolve<IFoldersService>();
+            IFoldersService folders = new FoldersService(repositories);
 
-            Assert.Equal(new[] { repository }, container.Resolve<IRepositoryService>().Repositories);
+            Assert.Equal(new[] { repository }, repositories.Repositories);
             Assert.Equal(inside, folders.GetEntityByFilePath(inside).FilePath);
             Assert.Null(folders.GetEntityByFilePath(outside));
             Assert.Null(folders.GetEntityByFilePath(Path.Combine(repository, "missing.dfj")));
@@ -53,9 +48,10 @@ namespace FendeVel.Tests
             File.WriteAllText(older, "");
             File.WriteAllText(opened, "");
             Settings.Default.RecentItems = new StringCollection { older };
-            IRecentItemsService recentItems = container.Resolve<IRecentItemsService>();
+            IEventAggregator aggregator = new EventAggregator();
+            IRecentItemsService recentItems = new RecentItemsService(aggregator);
 
-            container.Resolve<IEventAggregator>().GetEvent<OpenEntityEvent>().Publish(new RepositoryEntity(opened));
+            aggregator.GetEvent<OpenEntityEvent>().Publish(new RepositoryEntity(opened));
             Assert.Equal(new[] { opened, older }, recentItems.Items);
 
             File.Delete(older);
@@ -66,7 +62,7 @@ namespace FendeVel.Tests
         [Fact]
         public void OneVoterSayingNoStopsClosing()
         {
-            IApplicationClosingVoterManager manager = container.Resolve<IApplicationClosingVoterManager>();
+            IApplicationClosingVoterManager manager = new ApplicationClosingVoterManager();
             manager.Voters.Add(new Voter { Agrees = true });
             manager.Voters.Add(new Voter { Agrees = false });
 
@@ -76,7 +72,7 @@ namespace FendeVel.Tests
         [Fact]
         public void CloseAllVisualsFailsWhileAFrameStaysOpen()
         {
-            IVisualsManager manager = container.Resolve<IVisualsManager>();
+            IVisualsManager manager = new VisualsManager();
             manager.Visuals.Add(new Frame { Manager = manager, Closes = true });
             manager.Visuals.Add(new Frame { Manager = manager, Closes = false });
 
@@ -87,7 +83,7 @@ namespace FendeVel.Tests
         [Fact]
         public void CannotCloseWhileAJobRuns()
         {
-            IRunStatusManagerService runStatus = container.Resolve<IRunStatusManagerService>();
+            IRunStatusManagerService runStatus = new RunStatusManagerService();
             runStatus.RunningJobs.Add("nightly load");
 
             Assert.False(runStatus.CanClose());
