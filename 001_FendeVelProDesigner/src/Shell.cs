@@ -114,6 +114,9 @@ namespace FendeVel.ProDesigner
 			// Register key bindings
 			commands.AddKeyBinding( this, commands.Refresh );
 
+			// The tabs are the visuals manager's frames, so OnClosing's count and selection agree
+			tabsMain.ItemsSource = Container.Resolve<IVisualsManager>().Visuals;
+
 			// Set debug flag
 			IDebugData debugData = Container.Resolve<IDebugData>();
 			_debug = debugData.IsEnabled;
