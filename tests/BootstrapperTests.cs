@@ -32,6 +32,7 @@ namespace FendeVel.Tests
             setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
             string plugins = Path.Combine(setup.ApplicationBase, "Plugins");
             AppDomain domain = AppDomain.CreateDomain("catalog", null, setup);
+            string workingDirectory = Directory.GetCurrentDirectory();
             try
             {
                 domain.DoCallBack(ListModules);
@@ -39,11 +40,14 @@ namespace FendeVel.Tests
 
                 Directory.CreateDirectory(plugins);
                 File.Copy(typeof(PluginModule).Assembly.Location, Path.Combine(plugins, "Plugin.dll"), true);
+                // Started from another folder, as from a shortcut: Plugins is still the program's.
+                Directory.SetCurrentDirectory(Path.GetTempPath());
                 domain.DoCallBack(ListModules);
                 Assert.Equal("Common,Configured,PluginModule", domain.GetData("modules"));
             }
             finally
             {
+                Directory.SetCurrentDirectory(workingDirectory);
                 AppDomain.Unload(domain);
                 if (Directory.Exists(plugins) == true)
                 {

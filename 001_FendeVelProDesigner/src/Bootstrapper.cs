@@ -109,7 +109,7 @@ namespace FendeVel.ProDesigner
             // Module catalog for addin modules    
             if (System.IO.Directory.Exists(Path.Combine(Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory), "Plugins")) == true)
             {
-                pluginsCatalog = new DirectoryModuleCatalog() { ModulePath = "Plugins" };
+                pluginsCatalog = new DirectoryModuleCatalog() { ModulePath = Path.Combine(Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory), "Plugins") };
             }
             else
             {

@@ -80,7 +80,8 @@ namespace Microsoft.Practices.Composite.Modularity
     }
 
     /// <summary>
-    /// Adds every IModule class of the assemblies in ModulePath (relative to the program's folder).
+    /// Adds every IModule class of the assemblies in ModulePath (a relative path is taken from the
+    /// working directory).
     /// </summary>
     public class DirectoryModuleCatalog : ModuleCatalog
     {
@@ -88,8 +89,7 @@ namespace Microsoft.Practices.Composite.Modularity
 
         public override void Initialize()
         {
-            string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ModulePath);
-            foreach (string file in Directory.GetFiles(folder, "*.dll"))
+            foreach (string file in Directory.GetFiles(ModulePath, "*.dll"))
             {
                 foreach (Type type in Assembly.LoadFrom(file).GetExportedTypes())
                 {
