@@ -7,6 +7,7 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Resources;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows;
 using System.Windows.Interop;
@@ -101,9 +102,8 @@ namespace FendeVel.ProDesigner
             // If our startup above did not succeed then fail fast
             if (s_DFCurVerStartupSuccessful == false)
             {
-                MessageBox.Show(s_DFCurVerErrorMessage, "Startup failed", MessageBoxButton.OK, MessageBoxImage.Error);
-                // Exits with code -1. The return skips engine and cache startup; OnStartup and
-                // OnExit check the flag again.
+                // Exits with code -1; OnExit shows the failure. The return skips engine and cache
+                // startup; OnStartup and OnExit check the flag again.
                 Current.Shutdown(-1);
                 return;
             }
@@ -304,7 +304,7 @@ namespace FendeVel.ProDesigner
         /// <param name="ex"></param>
         private static void WorkerThreadException(Exception ex)
         {
-            throw ex;
+            ExceptionDispatchInfo.Capture(ex).Throw();
         }
 
 
@@ -329,15 +329,24 @@ namespace FendeVel.ProDesigner
             for (int i = 0; i < cmdLines.Length; i++)
             {
                 // Needs a following argument; a trailing "-culture" is ignored. If it appears more
-                // than once, the last one wins. An unknown name makes the CultureInfo constructor
-                // throw. It is set before the bootstrapper runs so modules load their strings in
+                // than once, the last one wins. An unknown name is logged and leaves the culture as
+                // it was. It is set before the bootstrapper runs so modules load their strings in
                 // this culture, and it applies only to the UI thread.
                 if (cmdLines[i].Equals("-culture") == true && (i + 1) < cmdLines.Length)
                 {
                     // We have a match for culture, set it up to continue checking
 
                     // Set the current language and culture for the string tables
-                    CultureInfo currentCultureInfo = new CultureInfo(cmdLines[i + 1]);
+                    CultureInfo currentCultureInfo;
+                    try
+                    {
+                        currentCultureInfo = new CultureInfo(cmdLines[i + 1]);
+                    }
+                    catch (CultureNotFoundException)
+                    {
+                        log.Warn("Unknown culture: " + cmdLines[i + 1]);
+                        continue;
+                    }
                     Thread.CurrentThread.CurrentCulture = currentCultureInfo;
                     Thread.CurrentThread.CurrentUICulture = currentCultureInfo;
 

@@ -284,8 +284,8 @@ namespace FendeVel.ProDesigner
 			Height = Math.Min( height, SystemParameters.WorkArea.Height );
 
 			// Verify left and top don't exceed our visible areas
-			Left = Math.Max( Math.Min( left, SystemParameters.VirtualScreenWidth - Width ), SystemParameters.VirtualScreenLeft );
-			Top = Math.Max( Math.Min( top, SystemParameters.VirtualScreenHeight - Height ), SystemParameters.VirtualScreenTop );
+			Left = Math.Max( Math.Min( left, SystemParameters.VirtualScreenLeft + SystemParameters.VirtualScreenWidth - Width ), SystemParameters.VirtualScreenLeft );
+			Top = Math.Max( Math.Min( top, SystemParameters.VirtualScreenTop + SystemParameters.VirtualScreenHeight - Height ), SystemParameters.VirtualScreenTop );
 
 			// Maximize last, so the restored bounds set above become the normal-state bounds.
 			if( Settings.Default.ShellMaximized )
