@@ -106,10 +106,10 @@ namespace FendeVel.ProDesigner
 			ICommands commands = Container.Resolve<ICommands>();
 
 			// Register commands
-			commands.Exit.RegisterCommand( new AgentCommand2( ExecuteExit ) { IsEnabled = true } );
-			commands.ApplicationHelp.RegisterCommand( new AgentCommand2( ExecuteApplicationHelp ) { IsEnabled = true } );
-			commands.DataLifeCycle.RegisterCommand( new AgentCommand2( ExecuteDataLifeCycle ) { IsEnabled = true } );
-			commands.About.RegisterCommand( new AgentCommand2( ExecuteAbout ) { IsEnabled = true } );
+			commands.Exit.RegisterCommand( new DelegateCommand( ExecuteExit ) { IsEnabled = true } );
+			commands.ApplicationHelp.RegisterCommand( new DelegateCommand( ExecuteApplicationHelp ) { IsEnabled = true } );
+			commands.DataLifeCycle.RegisterCommand( new DelegateCommand( ExecuteDataLifeCycle ) { IsEnabled = true } );
+			commands.About.RegisterCommand( new DelegateCommand( ExecuteAbout ) { IsEnabled = true } );
 
 			// Register key bindings
 			commands.AddKeyBinding( this, commands.Refresh );

@@ -8,7 +8,7 @@ namespace FendeVel.Unity.Common.Commands
     /// <summary>
     /// A command with the text, icon, tool tip and key that the buttons and menu items showing it use.
     /// </summary>
-    public class VisualCommand : AgentCommand2
+    public class VisualCommand : DelegateCommand
     {
         public VisualCommand(Action execute, string text, ImageSource icon, string toolTip)
             : this(execute, text, icon, toolTip, null)

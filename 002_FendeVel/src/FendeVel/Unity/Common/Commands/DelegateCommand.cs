@@ -6,12 +6,12 @@ namespace FendeVel.Unity.Common.Commands
     /// <summary>
     /// Runs an action; IsEnabled decides whether it can.
     /// </summary>
-    public class AgentCommand2 : ICommand
+    public class DelegateCommand : ICommand
     {
         private readonly Action execute;
         private bool isEnabled;
 
-        public AgentCommand2(Action execute)
+        public DelegateCommand(Action execute)
         {
             this.execute = execute;
         }
