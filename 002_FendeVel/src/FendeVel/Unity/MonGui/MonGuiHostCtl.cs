@@ -59,11 +59,11 @@ namespace FendeVel.Unity.MonGui
 
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
         protected unsafe override void Dispose([System.Runtime.InteropServices.MarshalAs
-(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
             // On an explicit dispose the managed resources are cleaned up first, and the finally
             // block still calls the base dispose if that cleanup throws.
-            if (A_0)
+            if (disposing)
                 try
                 {
                     DisposeManagedResources();
