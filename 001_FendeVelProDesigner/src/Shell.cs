@@ -706,7 +706,7 @@ namespace FendeVel.ProDesigner
 				handled = true;
 				}
 
-			return (IntPtr)0;
+			return IntPtr.Zero;
 			}
 
 		private static void WmGetMinMaxInfo( IntPtr hwnd, IntPtr lParam )
