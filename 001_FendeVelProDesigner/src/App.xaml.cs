@@ -59,7 +59,7 @@ namespace FendeVel.ProDesigner
         static App()
         {
             // Make sure COM will work    ... This creates the STAThread COM agent 
-            HwndSource tmp_HwndSource = new HwndSource(new HwndSourceParameters());
+            new HwndSource(new HwndSourceParameters());
 
             // DFCurVerStartup
             s_DFCurVerStartupSuccessful = DFCurVer.StartupApplication(false, ref s_DFCurVerErrorMessage);
@@ -402,14 +402,12 @@ namespace FendeVel.ProDesigner
             recentItemService.RefreshItems ();
 
             // Loop through all the files on the command line and open them, the first arg is the executable
-            string[] cmdLine = System.Environment.GetCommandLineArgs();
             // Index 0 is the executable. Every other argument, including "-culture" and its value,
             // is offered as a path; those that resolve to no entity are skipped.
-            for (int i = 1; i < cmdLine.Length; ++i)
+            for (int i = 1; i < cmdLines.Length; ++i)
             {
                 // Attemp to open the file
                 IFoldersService folderService = bootstrapper.Container.Resolve<IFoldersService>();
-                // cmdLines holds the same arguments as cmdLine.
                 IRepositoryEntity entity = folderService.GetEntityByFilePath(cmdLines[i]);
                 if (entity != null)
                 {
